@@ -125,10 +125,9 @@ public class Chest_SeaChest : Loot
             rb.AddExplosionForce(explosionForce, this.transform.position, explosionRadius);
         }
 
-        // Draws 0 to 9 and spawns on <=. A chance of 0 still gives 1 in 10, and 9 or more always
-        // spawns a gem.
-        var randomChance = Random.Range(0, 10);
-        if (randomChance <= gemSpawnChance)
+        // Draws 0 to 99 and spawns on <, so the chance is gemSpawnChance in 100.
+        var randomChance = Random.Range(0, 100);
+        if (randomChance < gemSpawnChance)
         {
             // Create the treasure
             GameObject gemClone = (GameObject)Instantiate(gemPrefab);

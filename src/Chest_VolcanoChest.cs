@@ -159,8 +159,8 @@ public class Chest_VolcanoChest : Loot
         }
 
         var randomChance = Random.Range(0, 10);
-        // Draws 0 to 9 and spawns on <=, so a chance of 0 still gives 1 in 10.
-        if (randomChance <= gemSpawnChance)
+        // Draws 0 to 9 and spawns on <, so the chance is gemSpawnChance in 10.
+        if (randomChance < gemSpawnChance)
         {
             // Create the treasure
             GameObject gemClone = (GameObject)Instantiate(gemPrefab);

@@ -28,9 +28,9 @@ public class HackSkull : MonoBehaviour
     {
         health -= 1;
 
-        // Further clicks while health is at or below zero call DoDestroy again, which reports to
-        // the sabotage again.
-        if (health <= 0)
+        // Only the click that brings health to zero reports the skull; later clicks on the dying
+        // skull do not.
+        if (health == 0)
         {
             DoDestroy();
         }

@@ -510,9 +510,7 @@ public class LevelManager : MonoBehaviour
 
         var minutes = (int)local_time / 60;
         var seconds = (int)local_time % 60;
-        // Uses the whole remaining time, not only the fraction, so the hundredths field can go
-        // past two digits.
-        var ms = (int)((local_time - seconds) * 100);
+        var ms = (int)((local_time - (int)local_time) * 100);
 
         string s_time = string.Format("{0}:{1}:{2}", minutes.ToString("D2"), seconds.ToString("D2"), ms.ToString("D2"));
         TimeDisplay.text = s_time;

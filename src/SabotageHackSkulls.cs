@@ -118,9 +118,9 @@ public class SabotageHackSkulls : Sabotage
 
     void OnDeactivated()
     {
-        // DoDestroy reports each skull back and removes it from this list while the loop is still
-        // running over it.
-        foreach (BoxCollider2D skull in skulls)
+        // DoDestroy reports each skull back, which removes it from this list, so the loop runs
+        // over a copy.
+        foreach (BoxCollider2D skull in skulls.ToArray())
         {
             skull.GetComponent<HackSkull>().DoDestroy();
         }

@@ -35,8 +35,8 @@ public class SlimePool : MonoBehaviour {
     }
 
     private void OnTriggerStay(Collider other) {
-        // Only Normal coins are spoiled, and each one gets the contaminated texture.
-        if (other.tag == "coin" && other.GetComponent<CoinNew>().type == CoinType.Normal) {
+        // Only real coins are spoiled, and each one gets the contaminated texture.
+        if (other.tag == "coin" && other.GetComponent<CoinNew>().type == CoinNew.Type.REAL) {
             other.GetComponent<CoinNew>().DoContaminate();
             other.GetComponentInChildren<MeshRenderer>().material.mainTexture = contaminatedSlimeTexture;
         }
