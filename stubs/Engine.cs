@@ -460,7 +460,7 @@ namespace UnityEngine
         {
             if (!Input.GetMouseButtonDown(0) || Camera.main == null) return;
             var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            var hit = Physics.Hits(ray, float.PositiveInfinity, -1, true).FirstOrDefault();
+            var hit = Physics.Hits(ray, float.PositiveInfinity, Physics.DefaultRaycastLayers, true).FirstOrDefault();
             if (hit.collider != null) SendMessage(hit.collider.gameObject, "OnMouseDown", null, false);
         }
 
