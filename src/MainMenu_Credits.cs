@@ -1,18 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// The credits panel that MainMenu_Start opens.
+/// The credits panel that MainMenu_Start opens; its back button works like the options panel's.
 /// </summary>
-public class MainMenu_Credits : MonoBehaviour
+public class MainMenu_Credits : MainMenu_Options
 {
-    public MainMenu_Start mainMenu;
-
-    /// <summary>
-    /// Back button. The main menu's OnEnable restores its background.
-    /// </summary>
-    public void DoBack()
-    {
-        gameObject.SetActive(false);
-        mainMenu.gameObject.SetActive(true);
-    }
 }

@@ -286,7 +286,6 @@ namespace UnityEngine
             {
                 if (pair.Key is Component from) CopyFields(from, pair.Value, map);
             }
-            var wasLoading = loading;
             if (copy.activeInHierarchy)
             {
                 foreach (var b in BehavioursIn(copy)) Wake(b);
