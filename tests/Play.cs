@@ -24,7 +24,7 @@ static class Play
     public static LevelManager Running(int level)
     {
         var lm = Load(level);
-        foreach (var name in new[] { "howtoplay", "craze", "coin", "gem", "fakecoin", "chest", "chestdd", "labchest", "chestsea", "chestvolcano", "coinvv", "coinll", "bomb", "slime", "slimecoin", "force", "heat" })
+        foreach (var name in new[] { "howtoplay", "craze", "coin", "gem", "fakecoin", "chest", "deathchest", "labchest", "chestsea", "chestvolcano", "coinvv", "coinll", "bomb", "slime", "slimecoin", "force", "heat" })
         {
             PlayerPrefs.SetInt("tutorial" + name, 1);
         }
