@@ -143,7 +143,7 @@ public static class Host
     static void RitualEvents(SabotageRitual ritual, Animator animator)
     {
         var round = animator.GetInteger("state");
-        var sigilsLeft = Object.FindObjectsOfType<RitualSigil>().Any(s => !s.GetComponent<Animator>().GetBool("destroy"));
+        var sigilsLeft = Object.FindObjectsOfType<RitualSigil>().Any();
         if (round < 3 && !sigilsLeft)
         {
             Send(ritual, "Spawn" + (round + 3) + "Sigils");
