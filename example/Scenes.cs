@@ -190,6 +190,7 @@ public static class Scenes
         Camera();
         Persistent();
         Obj("UserInputManager").AddComponent<UserInputManager>();
+        Obj("SaveLoadManager").AddComponent<SaveLoadManager>().gloveData = gloveData;
         var canvas = Canvas();
         Tutorials(canvas);
         var confirm = Obj("Confirmation", canvas).AddComponent<PanelConfirmation>();

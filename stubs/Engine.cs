@@ -31,7 +31,12 @@ namespace UnityEngine
         /// <summary>Destroys every object, asset or not, and clears time, input, saved prefs and scene hooks.</summary>
         public static void Reset()
         {
-            foreach (var t in roots.ToList()) DestroyNow(t.gameObject);
+            foreach (var t in roots.ToList())
+            {
+                // Unity only logs what a script throws while it is torn down.
+                try { DestroyNow(t.gameObject); }
+                catch (Exception e) { Debug.LogError(e.Message); }
+            }
             roots.Clear(); registry.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear(); deferred.Clear();
             inFrame = loading = false;
             pendingScene = -1;
@@ -43,6 +48,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Application.platform = RuntimePlatform.Android;
             Application.hasQuit = false;
+            Monetization.Monetization.adsShown = 0;
             Random.InitState(0);
         }
 
