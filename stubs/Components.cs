@@ -20,7 +20,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial = new Material();
         [NonSerialized] Material instance;
         /// <summary>This renderer's own copy of the shared material.</summary>
@@ -86,9 +85,6 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
-        public void SetTrigger(string name) => parameters[name] = true;
 
         internal override void OnEngineEnable() => stateTime = 0;
         internal void Advance() => stateTime += updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
@@ -154,8 +150,6 @@ namespace UnityEngine
     public struct Bounds
     {
         public Vector3 min, max;
-        public Vector3 center => (min + max) / 2;
-        public Vector3 size => max - min;
     }
 
     public class Collider : Component
@@ -199,14 +193,10 @@ namespace UnityEngine
     {
         public bool useGravity = true, isKinematic;
         public RigidbodyConstraints constraints;
-        public Vector3 velocity;
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
     }
 
-    public class ConstantForce : Behaviour
-    {
-        public Vector3 force;
-    }
+    public class ConstantForce : Behaviour { }
 
     public struct RaycastHit
     {

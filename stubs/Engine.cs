@@ -111,12 +111,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Steps frames of the given length until the seconds have passed in real time.</summary>
-        public static void Run(float seconds, float frame = 1f / 60f)
-        {
-            for (var t = 0f; t < seconds - 1e-4f; t += frame) Step(frame);
-        }
-
         internal static IEnumerable<GameObject> AllObjects()
         {
             var stack = new Stack<Transform>(Enumerable.Reverse(roots));
@@ -378,9 +372,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
 
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Any(i => i.target == (object)target && i.method == method);
-
         static void RunInvokes()
         {
             foreach (var inv in invokes.ToList())
@@ -558,8 +549,6 @@ namespace UnityEngine
     public static class Input
     {
         public static Touch[] touches { get; internal set; } = new Touch[0];
-        public static int touchCount => touches.Length;
-        public static Touch GetTouch(int index) => touches[index];
         public static Vector3 mousePosition => touches.Length > 0 ? (Vector3)touches[0].position : Vector3.zero;
         public static bool GetMouseButtonDown(int button) => button == 0 && touches.Length > 0 && touches[0].phase == TouchPhase.Began;
         public static bool GetMouseButtonUp(int button) => button == 0 && touches.Length > 0 && (touches[0].phase == TouchPhase.Ended || touches[0].phase == TouchPhase.Canceled);
@@ -594,11 +583,7 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 }

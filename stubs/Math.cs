@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -39,17 +38,10 @@ namespace UnityEngine
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public override bool Equals(object o) => o is Vector3 v && v == this;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
-    }
-
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-        public static Quaternion identity => new Quaternion { w = 1 };
     }
 
     public struct Color
@@ -57,10 +49,7 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
         public static Color clear => new Color(0, 0, 0, 0);
-        public static Color red => new Color(1, 0, 0);
-        public static Color green => new Color(0, 1, 0);
         public static Color yellow => new Color(1, 0.92f, 0.016f);
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -89,7 +78,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
@@ -101,9 +89,6 @@ namespace UnityEngine
         public static int Abs(int v) => Math.Abs(v);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
     }
 
     /// <summary>Unity's random numbers, from one seedable generator.</summary>
@@ -115,16 +100,6 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         /// <summary>Any value from min to max, both included.</summary>
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static float value => (float)rng.NextDouble();
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                var a = Range(0f, 2 * Mathf.PI);
-                var r = (float)Math.Sqrt(value);
-                return new Vector2(r * (float)Math.Cos(a), r * (float)Math.Sin(a));
-            }
-        }
     }
 
     public struct LayerMask
@@ -134,11 +109,11 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
 
-    public enum KeyCode { None, A, B, C, Q, S, V, X, Z, Escape, Space }
+    public enum KeyCode { A, B, C, Q, S, V, X, Z }
     public enum RuntimePlatform { OSXEditor, WindowsEditor, Android, IPhonePlayer }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
+    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
     public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
