@@ -286,6 +286,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component from) CopyFields(from, pair.Value, map);
             }
+            copy.transform.position = source.transform.position;
             if (copy.activeInHierarchy)
             {
                 foreach (var b in BehavioursIn(copy)) Wake(b);
