@@ -73,17 +73,20 @@ public class BossEventDeathDD : BossEventManager
 
     public void DoSetCoinSpawnChance(int value, float seconds)
     {
-        StartCoroutine(SetCoinSpawnChance(value, seconds));
+        Level level = LevelManager.instance.currentLevelData;
+        StartCoroutine(SetForSeconds(v => level.coinSpawnChance = v, level.coinSpawnChance, value, seconds));
     }
 
     public void DoSetFakeCoinSpawnChance(int value, float seconds)
     {
-        StartCoroutine(SetFakeCoinSpawnChance(value, seconds));
+        Level level = LevelManager.instance.currentLevelData;
+        StartCoroutine(SetForSeconds(v => level.fakeCoinSpawnChance = v, level.fakeCoinSpawnChance, value, seconds));
     }
 
     public void DoSetBombToChestChance(int value, float seconds)
     {
-        StartCoroutine(SetBombToChestChance(value, seconds));
+        Level level = LevelManager.instance.currentLevelData;
+        StartCoroutine(SetForSeconds(v => level.bombToChestRatio = v, level.bombToChestRatio, value, seconds));
     }
 
     public void DoEnableRad(bool enable, float seconds)
@@ -93,28 +96,11 @@ public class BossEventDeathDD : BossEventManager
 
     // The waits are in game time, which the wheel holds at zero until DoClearSabo, so the seconds
     // count from the end of the sabotage.
-    IEnumerator SetCoinSpawnChance(int value, float seconds)
+    IEnumerator SetForSeconds(System.Action<int> setOdds, int oldValue, int value, float seconds)
     {
-        int oldValue = LevelManager.instance.currentLevelData.coinSpawnChance;
-        LevelManager.instance.currentLevelData.coinSpawnChance = value;
+        setOdds(value);
         yield return new WaitForSeconds(seconds);
-        LevelManager.instance.currentLevelData.coinSpawnChance = oldValue;
-    }
-
-    IEnumerator SetFakeCoinSpawnChance(int value, float seconds)
-    {
-        int oldValue = LevelManager.instance.currentLevelData.fakeCoinSpawnChance;
-        LevelManager.instance.currentLevelData.fakeCoinSpawnChance = value;
-        yield return new WaitForSeconds(seconds);
-        LevelManager.instance.currentLevelData.fakeCoinSpawnChance = oldValue;
-    }
-
-    IEnumerator SetBombToChestChance(int value, float seconds)
-    {
-        int oldValue = LevelManager.instance.currentLevelData.bombToChestRatio;
-        LevelManager.instance.currentLevelData.bombToChestRatio = value;
-        yield return new WaitForSeconds(seconds);
-        LevelManager.instance.currentLevelData.bombToChestRatio = oldValue;
+        setOdds(oldValue);
     }
 
     IEnumerator EnableRad(bool enable, float seconds)
