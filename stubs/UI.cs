@@ -2,6 +2,7 @@
 // and UnityEngine.SceneManagement, as plain holders. Nothing is drawn; the host clicks a button by
 // invoking its onClick.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -48,11 +49,13 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    /// <summary>Nothing is drawn, so no pointer is ever over a UI object.</summary>
+    /// <summary>The pointer is over a UI object when the first touch's ray first meets an enabled 2D collider
+    /// (the canvas objects that catch touches), picked like OnMouseDown.</summary>
     public class EventSystem
     {
         public static EventSystem current { get; } = new EventSystem();
-        public bool IsPointerOverGameObject(int pointerId = -1) => false;
+        public bool IsPointerOverGameObject(int pointerId = -1) => Camera.main != null &&
+            Physics.Hits(Camera.main.ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, Physics.DefaultRaycastLayers, true).FirstOrDefault().collider is Collider2D;
     }
 }
 

@@ -254,10 +254,12 @@ public class PlayTests
         Assert.Equal(999, lm.currentLevelData.spawnInterval);
         Tap(coin);
         Assert.Equal(0, lm.current_gold);
+        heat.heatPercent = 50;
         for (var i = 0; i < 9; i++)
         {
-            Host.Tap(new Vector3(100, 1700));
+            Host.Tap(Mid);
         }
+        Assert.Equal(50, heat.heatPercent);
         Assert.False(lm.isSabotaged);
         Assert.True(UserInputManager.instance.canInput);
         Assert.Equal(50, lm.currentLevelData.spawnInterval);
