@@ -201,11 +201,12 @@ public static class Scenes
         var worlds = Obj("Worlds", canvas);
         for (var world = 0; world * 10 < levelData.levels.Count; world++)
         {
-            var select = Obj("World" + (world + 1), worlds).AddComponent<LevelSelect>();
+            var worldObject = Obj("World" + (world + 1), worlds);
+            var levelNames = new List<string>();
             for (var level = 0; level < 10 && world * 10 + level < levelData.levels.Count; level++)
             {
-                select.levelNames.Add(levelData.levels[world * 10 + level].monsterName);
-                var icon = Obj("Level" + (level + 1), select.gameObject).AddComponent<LevelSelectIcon>();
+                levelNames.Add(levelData.levels[world * 10 + level].monsterName);
+                var icon = Obj("Level" + (level + 1), worldObject).AddComponent<LevelSelectIcon>();
                 icon.levelButton = icon.gameObject.AddComponent<Button>();
                 icon.lockedIcon = Obj("Locked", icon.gameObject);
                 icon.numberIcon = Label(Obj("Number", icon.gameObject));
@@ -215,6 +216,8 @@ public static class Scenes
                     icon.starsImage.stars.Add(Obj("Star" + (star + 1), icon.starsImage.gameObject, active: false));
                 }
             }
+            // A scene wakes its objects in no set order: here a world's icons wake before it.
+            worldObject.AddComponent<LevelSelect>().levelNames.AddRange(levelNames);
         }
 
         Obj("TutorialsButton", canvas).AddComponent<Button>().gameObject.AddComponent<LevelSelect_Tutorials>();

@@ -17,7 +17,7 @@ public class CoinNew : Loot
 
     private bool canVibrate = true;
 
-    void Start()
+    protected virtual void Start()
     {
         // Vibration defaults to on when the key has never been saved.
         canVibrate = PlayerPrefs.GetInt("vibrate", 1) == 1 ? true : false;

@@ -15,8 +15,9 @@ public class Coin_Hot : CoinNew
     public bool isHot = true;
 
     // Use this for initialization
-    void Start ()
+    protected override void Start ()
     {
+        base.Start();
         myAnimator.SetBool("hot", true);
     }
     
@@ -56,19 +57,19 @@ public class Coin_Hot : CoinNew
 
     public override bool DoMouseDown()
     {
-        if(!base.DoMouseDown())
-        {
-            return false;
-        }
-
         var mayTrigger = true;
         // With heat-ignoring gloves, no heat is added, value is made non-negative and the type is
-        // set to REAL.
+        // set to REAL, before the base call picks the coin up.
         if (GloveManager.instance && GloveManager.instance.ignoreHeat)
         {
             mayTrigger = false;
             value = Mathf.Abs(value);
             type = Type.REAL;
+        }
+
+        if(!base.DoMouseDown())
+        {
+            return false;
         }
 
         // A hot pick adds 80 to the volcano heat meter.

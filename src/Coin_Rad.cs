@@ -13,8 +13,9 @@ public class Coin_Rad : CoinNew
     private bool isRad = true;
 
     // Use this for initialization
-    void Start () 
+    protected override void Start () 
     {
+        base.Start();
         myAnimator.SetBool("rad", true);
     }
     

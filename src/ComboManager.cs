@@ -50,9 +50,17 @@ public class ComboManager : MonoBehaviour {
 
     void UpdateComboTimer()
     {
-        // Nothing ticks while the combo is zero.
+        // While the combo is zero only the display lifetime left by a break ticks.
         if (CurrentCombo == 0)
         {
+            if (displaylifetime > 0)
+            {
+                displaylifetime -= Time.unscaledDeltaTime;
+                if (displaylifetime <= 0)
+                {
+                    ComboDisplay.gameObject.SetActive(false);
+                }
+            }
             return;
         }
 

@@ -454,6 +454,7 @@ public class LevelManager : MonoBehaviour
         {
             state = State.WIN;
             UserInputManager.instance.canInput = false;
+            CancelInvoke("PlayCountdownSFX");
 
             Time.timeScale = 0;
             freezeLastTime = Time.unscaledTime;
@@ -497,15 +498,16 @@ public class LevelManager : MonoBehaviour
             doomClockAnim.SetBool("show", true);
         }
 
-        // Running out of time ends sabotage and craze so spawn speed and input are restored.
+        // Running out of time ends sabotage and craze so spawn speed is restored; input stays off.
         if (local_time < 0)
         {
             local_time = 0;
             state = State.LOSE;
-            UserInputManager.instance.canInput = false;
 
             DoDeactivateSabotage();
             DoDeactivateLootCraze();
+            // After the sabotage ends, as that gives input back.
+            UserInputManager.instance.canInput = false;
         }
 
         var minutes = (int)local_time / 60;

@@ -25,8 +25,9 @@ public class LevelSelectIcon : MonoBehaviour
             numberIcon.text = (levelNumber + 1).ToString();
         }
 
-        // Needs a parent LevelSelect; its worldNumber is set in that object's Awake.
-        realLevelIndex = GetComponentInParent<LevelSelect>().worldNumber * 10 + levelNumber;
+        // Needs a parent LevelSelect; its sibling index is the world number, read here since its
+        // Awake may not have run yet.
+        realLevelIndex = GetComponentInParent<LevelSelect>().transform.GetSiblingIndex() * 10 + levelNumber;
     }
 
     /// <summary>

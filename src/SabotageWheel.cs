@@ -49,6 +49,7 @@ public class SabotageWheel : Sabotage {
     public int bombResultBombToChestChance = 50;
 
     private void OnEnable() {
+        currentSpinState = SpinState.Ready;
     }
 
     void Start() {
@@ -94,7 +95,7 @@ public class SabotageWheel : Sabotage {
     }
 
     void Test() {
-        if (Input.GetKeyDown(KeyCode.A)) {
+        if (currentSpinState != SpinState.End && Input.GetKeyDown(KeyCode.A)) {
             DoStopSpinCheat(30);
         }
     }
@@ -254,9 +255,9 @@ public class SabotageWheel : Sabotage {
                 Debug.Log("Bomb");
                 // Unlike Skull and Coin, which write the level data directly, this result goes
                 // through bossEvent with a second argument of 15.
-                bossEvent.DoSetCoinSpawnChance(10, 15);
-                bossEvent.DoSetFakeCoinSpawnChance(0, 15);
-                bossEvent.DoSetBombToChestChance(100, 15);
+                bossEvent.DoSetCoinSpawnChance(bombResultAllCoinsChance, 15);
+                bossEvent.DoSetFakeCoinSpawnChance(bombResultFakeCoinChance, 15);
+                bossEvent.DoSetBombToChestChance(bombResultBombToChestChance, 15);
                 break;
         }
         StartCoroutine(Deactivate());

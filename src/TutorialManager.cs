@@ -97,6 +97,9 @@ public class TutorialManager : MonoBehaviour {
             string targetToActivate = tutorialQueue[0];
             tutorialQueue.RemoveAt(0);
             DoActivate(targetToActivate);
+            // A queued name that matches nothing moves on to the next, or resumes play.
+            if (!isActive)
+                DoDeactivate(canInputOnClick);
         }
     }
 

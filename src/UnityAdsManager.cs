@@ -31,10 +31,11 @@ public class UnityAdsManager : MonoBehaviour
 
     IEnumerator ShowAdWhenReady()
     {
-        // Polls every quarter second and keeps waiting until the placement reports ready.
+        // Polls every quarter of a real second, as play is paused for the ad, and keeps waiting
+        // until the placement reports ready.
         while (!Monetization.IsReady(placementId))
         {
-            yield return new WaitForSeconds(0.25f);
+            yield return new WaitForSecondsRealtime(0.25f);
         }
 
         ShowAdPlacementContent ad = null;

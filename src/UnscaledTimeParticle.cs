@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class UnscaledTimeParticle : MonoBehaviour
@@ -34,11 +35,18 @@ public class UnscaledTimeParticle : MonoBehaviour
         if (!isPlaying)
         {
             isPlaying = true;
-            Invoke("DoStop", particle.main.duration);
+            StartCoroutine(StopAfterRealtime(particle.main.duration));
         }
 
         // Restart is true, so each call rewinds and replays the effect from the start.
         particle.Simulate(Time.unscaledDeltaTime, true, true);
+    }
+
+    // Waits in real time, as the effect may play while Time.timeScale is 0.
+    IEnumerator StopAfterRealtime(float seconds)
+    {
+        yield return new WaitForSecondsRealtime(seconds);
+        DoStop();
     }
     public void DoStop()
     {

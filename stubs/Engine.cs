@@ -567,7 +567,9 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static void Vibrate() { }
+        /// <summary>How many times the device was asked to vibrate in this run.</summary>
+        public static int vibrations;
+        public static void Vibrate() => vibrations++;
     }
 
     public static class Debug

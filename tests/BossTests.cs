@@ -180,7 +180,7 @@ public class BossTests
         Play.Until(() => wheel.currentSpinState == SabotageWheel.SpinState.End, 3);
         Assert.Equal(270, wheel.rotationTarget.localEulerAngles.z, 2);
         Assert.True(wheel.resultGUI.panels[(int)WheelSegment.WheelResult.Bomb].activeSelf);
-        Assert.Equal((10, 0, 100), (data.coinSpawnChance, data.fakeCoinSpawnChance, data.bombToChestRatio));
+        Assert.Equal((wheel.bombResultAllCoinsChance, wheel.bombResultFakeCoinChance, wheel.bombResultBombToChestChance), (data.coinSpawnChance, data.fakeCoinSpawnChance, data.bombToChestRatio));
         Assert.Equal(held, lm.current_time);
 
         Play.Until(() => !lm.isSabotaged, 3);
@@ -188,9 +188,13 @@ public class BossTests
         Assert.False(wheel.gameObject.activeSelf);
         Assert.True(UserInputManager.instance.canInput);
         Host.Run(14.5f);
-        Assert.Equal(100, data.bombToChestRatio);
+        Assert.Equal(wheel.bombResultBombToChestChance, data.bombToChestRatio);
         Host.Run(1);
         Assert.Equal(odds, (data.coinSpawnChance, data.fakeCoinSpawnChance, data.bombToChestRatio));
+
+        lm.DoActivateSabotage(wheel);
+        wheel.DoClickWheel();
+        Assert.Equal(SabotageWheel.SpinState.SpinMinimum, wheel.currentSpinState);
     }
 
     [Fact]

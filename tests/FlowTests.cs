@@ -32,6 +32,7 @@ public class FlowTests
         Open(Scenes.LevelSelectScene);
         var tm = TutorialManager.instance;
         tm.DoActivate("coin");
+        tm.DoActivate("no such tutorial");
         tm.DoActivate("bomb");
         Assert.True(tm.isActive && tm.background.activeSelf && Shown("coin") && !Shown("bomb"));
         Assert.Equal(0, Time.timeScale);
@@ -215,9 +216,12 @@ public class FlowTests
         DryadManager.instance.DoSpawnDryad(100);
         Assert.True(DryadManager.instance.willPlayAd);
         var ads = Ads.adsShown;
+        var gameId = Ads.gameId;
+        Ads.Initialize(null, true);
 
         lm.DoGoToLevelSelect();
         Assert.False(DryadManager.instance.willPlayAd);
+        Ads.Initialize(gameId, true);
         Play.Until(() => Active == Scenes.LevelSelectScene && Time.timeScale == 1, 5);
         Assert.Equal(ads + 1, Ads.adsShown);
     }

@@ -76,6 +76,7 @@ public class PlayTests
     public void TimeRunningOutLosesWithoutSavingProgress()
     {
         var lm = Quiet(0);
+        lm.DoActivateSabotage();
         lm.current_time = 29.9f;
         Play.Until(() => lm.state == LevelManager.State.LOSE, 1);
         Assert.Equal("00:00:00", lm.TimeDisplay.text);
@@ -107,27 +108,36 @@ public class PlayTests
     {
         var lm = Quiet(0);
         Pick(Scenes.coin, 300);
+        Pick(Scenes.coin, 400);
         Pick(Scenes.fakeCoin, 500);
-        Assert.Equal((0, 1), (Combo, lm.current_gold));
-        Assert.True(ComboManager.instance.breakSprite.activeSelf);
+        Assert.Equal((0, 3), (Combo, lm.current_gold));
+        Assert.True(ComboManager.instance.breakSprite.activeSelf && ComboManager.instance.ComboDisplay.activeSelf);
+        Host.Run(1.1f);
+        Assert.False(ComboManager.instance.ComboDisplay.activeSelf);
         Pick(Scenes.coin, 700);
-        Assert.Equal(2, lm.current_gold);
+        Assert.Equal(4, lm.current_gold);
     }
 
     [Fact]
     public void HotPickHeatsTheVolcanoAndACooledCoinIsReal()
     {
         var lm = Quiet(30);
+        PlayerPrefs.SetInt("vibrate", 0);
+        var vibrations = Handheld.vibrations;
         var heat = StageEvent_Volcano.instance.heatMeter;
         var hot = Play.Spawn<Coin_Hot>(Scenes.hotCoin, 300, 1320);
         var cooled = Play.Spawn<Coin_Hot>(Scenes.hotCoin, 700, 1320);
         Tap(hot);
         Assert.Equal((80f, 0), (heat.heatPercent, lm.current_gold));
+        Assert.Equal(vibrations, Handheld.vibrations);
         Host.Run(cooled.hotDuration);
         Assert.Equal(CoinNew.Type.REAL, cooled.type);
         Assert.False(cooled.fire.activeSelf);
         Tap(cooled);
         Assert.Equal((0f, 1), (heat.heatPercent, lm.current_gold));
+        GloveManager.instance.ignoreHeat = true;
+        Tap(Play.Spawn<Coin_Hot>(Scenes.hotCoin, 500, 1320));
+        Assert.Equal((0f, 2, 3), (heat.heatPercent, Combo, lm.current_gold));
     }
 
     [Fact]
